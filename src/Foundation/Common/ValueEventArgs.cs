@@ -1,0 +1,11 @@
+using System;
+
+namespace Foundation.Common
+{
+    public class ValueEventArgs<T> : EventArgs
+    {
+        public ValueEventArgs(T value) => Value = value;
+
+        public T Value { get; }
+    }
+}

@@ -1,0 +1,4 @@
+namespace Foundation.Common
+{
+    public delegate void ValueEventHandler<T>(object? sender, ValueEventArgs<T> e);
+}
