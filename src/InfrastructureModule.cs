@@ -1,5 +1,8 @@
 using Prism.Ioc;
 using Prism.Modularity;
+using Prism.Unity;
+using Unity;
+using Vpn.Client.Infrastructure.Initialization;
 using Vpn.Client.Infrastructure.Navigation;
 
 namespace Vpn.Client.Infrastructure
@@ -26,6 +29,7 @@ namespace Vpn.Client.Infrastructure
             // modules start.
             containerRegistry.RegisterSingleton<INavigationService, NavigationService>();
             containerRegistry.RegisterSingleton<IRegionService, RegionService>();
+            containerRegistry.GetContainer().AddNewExtension<InitializableContainerExtension>();
         }
     }
 }

@@ -34,6 +34,6 @@ namespace Vpn.Client.Infrastructure.Navigation
         /// <value>
         /// An <see cref="Exception"/> instance representing the exception that was thrown.
         /// </value>
-        private Exception Error { get; }
+        public Exception Error { get; }
     }
 }

@@ -136,8 +136,9 @@ internal sealed class RegionService : IRegionService, IDisposable
 
         IRegion region = regionManager.Regions[parameters.Region];
         // Each active view gets OnNavigatedFrom before it is deactivated, so views and view models
-        // can clean up as if navigating away; the context has no target URI.
-        foreach (object view in region.ActiveViews.Where(view => view is not null))
+        // can clean up as if navigating away; the context has no target URI. The views are taken as a
+        // snapshot, since Deactivate changes the live ActiveViews.
+        foreach (object view in region.ActiveViews.Where(view => view is not null).ToArray())
         {
             MvvmHelpers.ViewAndViewModelAction<INavigationAware>(view, x => x.OnNavigatedFrom(new NavigationContext(region.NavigationService, null)));
             region.Deactivate(view);
