@@ -122,13 +122,14 @@ namespace Prism.Regions
             try
             {
                 var context = new NavigationContext(this, new Uri(target, UriKind.RelativeOrAbsolute), parameters);
+                var active = region.ActiveViews.ToArray();
                 var confirmed = true;
-                foreach (var view in region.ActiveViews.ToArray())
+                foreach (var view in active)
                     MvvmHelpers.ViewAndViewModelAction<IConfirmNavigationRequest>(view, request => request.ConfirmNavigationRequest(context, answer => confirmed &= answer));
                 if (!confirmed)
                     return new NavigationResult(false);
 
-                foreach (var view in region.ActiveViews.ToArray())
+                foreach (var view in active)
                     MvvmHelpers.ViewAndViewModelAction<INavigationAware>(view, aware => aware.OnNavigatedFrom(context));
 
                 var next = region.Views.FirstOrDefault(view => view.GetType().Name == target
