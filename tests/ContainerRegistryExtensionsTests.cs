@@ -1,6 +1,7 @@
 using System;
 using Prism.Unity;
 using Unity;
+using Unity.Lifetime;
 using Vpn.Client.Infrastructure.Example;
 using Vpn.Client.Infrastructure.Extensions;
 using Xunit;
@@ -26,10 +27,11 @@ namespace Vpn.Client.Infrastructure.Tests
         public void RegisterDecoratorWrapsTheRegisteredServiceAndAnEarlierDecorator()
         {
             Assert.Throws<ArgumentException>(() => registry.RegisterDecorator<IGreeter, Loud>());
-            Container.RegisterType<IGreeter, Greeter>();
+            Container.RegisterType<IGreeter, Greeter>(new ContainerControlledLifetimeManager());
 
             registry.RegisterDecorator<IGreeter, Loud>();
             Assert.Equal("HELLO", Container.Resolve<IGreeter>().Greet());
+            Assert.Same(((Loud)Container.Resolve<IGreeter>()).Inner, ((Loud)Container.Resolve<IGreeter>()).Inner);
             registry.RegisterDecorator<IGreeter, Polite>();
             Assert.Equal("HELLO, please", Container.Resolve<IGreeter>().Greet());
         }
@@ -62,11 +64,11 @@ namespace Vpn.Client.Infrastructure.Tests
 
         public class Loud : IGreeter, IFarewell
         {
-            private readonly IGreeter inner;
+            public Loud(IGreeter inner) => Inner = inner;
 
-            public Loud(IGreeter inner) => this.inner = inner;
+            public IGreeter Inner { get; }
 
-            public string Greet() => inner.Greet().ToUpperInvariant();
+            public string Greet() => Inner.Greet().ToUpperInvariant();
         }
 
         public class Polite : IGreeter

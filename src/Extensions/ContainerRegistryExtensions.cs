@@ -100,11 +100,14 @@ namespace Vpn.Client.Infrastructure.Extensions
                 throw new ArgumentException("How to decorate " + typeof(TInterface));
             // The decorated instance is resolved by its concrete mapped type, not by TInterface,
             // because TInterface is remapped to TDecorator below and resolving it would return the
-            // decorator again.
+            // decorator again. It is reached through a registration named with a fresh Guid that
+            // keeps the lifetime of the TInterface mapping, which the remapping drops.
             var existing = registeredType.MappedToType;
-            // The decorator's own registration is named with a fresh Guid so the factory can reach
+            // The decorator's own registration is named with the same Guid so the factory can reach
             // it without touching the default TDecorator registration, which the factory replaces.
             var uniqueId = Guid.NewGuid().ToString();
+            unityContainer.RegisterFactory(existing, uniqueId, c => c.Resolve(existing),
+                (IFactoryLifetimeManager) registeredType.LifetimeManager.CreateLifetimePolicy());
 
             if (lifetimeManager != null)
             {
@@ -129,7 +132,7 @@ namespace Vpn.Client.Infrastructure.Extensions
             // dependency.
             unityContainer.RegisterFactory<TDecorator>(c =>
             {
-                var toDecorate = c.Resolve(existing);
+                var toDecorate = c.Resolve(existing, uniqueId);
                 return c.Resolve<TDecorator>(uniqueId, new DependencyOverride<TInterface>(toDecorate));
             });
 
