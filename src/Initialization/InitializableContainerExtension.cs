@@ -13,9 +13,8 @@ public sealed class InitializableContainerExtension : UnityContainerExtension
     /// </summary>
     protected override void Initialize()
     {
-        InitializableBuilderStrategy instance = new();
         // The PostInitialization stage means objects already have their dependencies when
         // Initialize runs.
-        Context.Strategies.Add(instance, UnityBuildStage.PostInitialization);
+        Context.Strategies.Add(new InitializableBuilderStrategy(), UnityBuildStage.PostInitialization);
     }
 }

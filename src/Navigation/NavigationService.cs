@@ -76,8 +76,7 @@ internal sealed class NavigationService : INavigationService, IDisposable
     {
         Check.NotEmpty(region, nameof(region));
 
-        GoBackEventParameters navigationEventParameters = new(region);
-        goBackEvent.Publish(navigationEventParameters);
+        goBackEvent.Publish(new GoBackEventParameters(region));
     }
 
     public void Dispose()

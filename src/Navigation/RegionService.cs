@@ -57,19 +57,16 @@ internal sealed class RegionService : IRegionService, IDisposable
         Check.NotEmpty(target, nameof(target));
 
         // A null parameters object becomes an empty one, so handlers never receive null
-        // parameters.
-        NavigationEventParameters navigationEventParameters = new(regionName, target, parameters ?? new NavigationParameters());
-        // Publishing defers the work, so callers from any thread get the view shown on the UI
-        // thread.
-        navigationEvent.Publish(navigationEventParameters);
+        // parameters. Publishing defers the work, so callers from any thread get the view shown on
+        // the UI thread.
+        navigationEvent.Publish(new NavigationEventParameters(regionName, target, parameters ?? new NavigationParameters()));
     }
 
     public void Clear(string regionName)
     {
         Check.NotEmpty(regionName, nameof(regionName));
 
-        ClearEventParameters clearEventParameters = new(regionName);
-        clearEvent.Publish(clearEventParameters);
+        clearEvent.Publish(new ClearEventParameters(regionName));
     }
 
     public bool HasRegion(string regionName)
@@ -115,10 +112,9 @@ internal sealed class RegionService : IRegionService, IDisposable
                         parameters.Region,
                         parameters.Target);
 
-                    NavigationFailedEventParameters navigationFailedEventParameters = new(parameters.Region, parameters.Target, parameters.Parameters, error);
                     // Failures are republished as an event, which HandleNavigationFailedEvent
                     // turns into PresentContentFailed.
-                    navigationFailedEvent.Publish(navigationFailedEventParameters);
+                    navigationFailedEvent.Publish(new NavigationFailedEventParameters(parameters.Region, parameters.Target, parameters.Parameters, error));
                 }
             },
             parameters.Parameters);
