@@ -93,21 +93,21 @@ namespace Vpn.Client.Infrastructure.Extensions
             var unityContainer = container.GetContainer();
             // The last matching registration is taken so that decorating twice wraps the most
             // recent mapping; a service with no registration is rejected.
-            var registeredType = unityContainer
+            var registration = unityContainer
                 .Registrations
                 .LastOrDefault(r => r.RegisteredType == typeof (TInterface));
-            if (registeredType == null)
+            if (registration == null)
                 throw new ArgumentException("How to decorate " + typeof(TInterface));
             // The decorated instance is resolved by its concrete mapped type, not by TInterface,
             // because TInterface is remapped to TDecorator below and resolving it would return the
             // decorator again. It is reached through a registration named with a fresh Guid that
             // keeps the lifetime of the TInterface mapping, which the remapping drops.
-            var existing = registeredType.MappedToType;
+            var existing = registration.MappedToType;
             // The decorator's own registration is named with the same Guid so the factory can reach
             // it without touching the default TDecorator registration, which the factory replaces.
             var uniqueId = Guid.NewGuid().ToString();
             unityContainer.RegisterFactory(existing, uniqueId, c => c.Resolve(existing),
-                (IFactoryLifetimeManager) registeredType.LifetimeManager.CreateLifetimePolicy());
+                (IFactoryLifetimeManager) registration.LifetimeManager.CreateLifetimePolicy());
 
             if (lifetimeManager != null)
             {
